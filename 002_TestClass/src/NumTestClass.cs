@@ -37,7 +37,7 @@ namespace TestClass
 
 		public void Multiply(int Multiplier)
 		{
-			ANumber = Multiplier;
+			ANumber = ANumber * Multiplier;
 		}
 
 		public void ShowNum()
