@@ -159,7 +159,7 @@ namespace FensaRex.TestComplete.AgAgent.Core
             return NeedSyncInvokeViaDispatcher(dispatcher);
         }
 
-        internal static Object SyncInvokeSmallTimeout(Object syncObject, Delegate toCall, object[] args)
+        internal static Object SyncInvokeSmallTimeout(Object syncObject, Delegate toCall, params object[] args)
         {
             // Wait limit of 1000 ms. A timeout and a genuine null return value both come back as
             // null.

@@ -245,12 +245,13 @@ namespace FensaRex.TestComplete.AgAgent.UI
         }
 
         /// <summary>
-        /// The text that is built is not returned or written anywhere.
+        /// The text that is built is written to the debug output.
         /// </summary>
         internal static void PrintVisualTreeFor(DependencyObject root)
         {
             StringBuilder builder = new StringBuilder();
             CollectVisualTreeFor(root, builder, 0);
+            System.Diagnostics.Debug.WriteLine(builder.ToString());
         }
 
         /// <summary>

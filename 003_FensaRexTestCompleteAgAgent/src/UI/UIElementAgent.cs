@@ -7,7 +7,6 @@ using System.Windows.Controls.Primitives;
 using System.Windows.Documents;
 using System.Windows.Media;
 using FensaRex.TestComplete.AgAgent.Core;
-using FensaRex.TestComplete.AgAgent.Logging;
 using FensaRex.TestComplete.AgAgent.UI.CustomControls;
 
 namespace FensaRex.TestComplete.AgAgent.UI

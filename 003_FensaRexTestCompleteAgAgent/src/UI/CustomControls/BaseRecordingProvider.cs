@@ -1,6 +1,5 @@
 using System.Windows.Threading;
 using FensaRex.TestComplete.AgAgent.Core;
-using FensaRex.TestComplete.AgAgent.Logging;
 
 namespace FensaRex.TestComplete.AgAgent.UI.CustomControls
 {
