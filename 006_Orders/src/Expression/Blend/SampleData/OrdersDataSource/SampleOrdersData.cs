@@ -57,4 +57,8 @@ namespace Expression.Blend.SampleData.OrdersDataSource
     public class pageCollection : ObservableCollection<page>
     {
     }
+
+    public class page
+    {
+    }
 }
