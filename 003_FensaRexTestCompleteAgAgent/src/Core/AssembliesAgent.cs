@@ -165,7 +165,10 @@ namespace FensaRex.TestComplete.AgAgent.Core
 			try
 			{
 				System.Windows.Resources.StreamResourceInfo resourceInfo = Application.GetResourceStream(new Uri(assemblyPart.Source, UriKind.Relative));
-				result = new AssemblyPart().Load(resourceInfo.Stream);
+				using (System.IO.Stream stream = resourceInfo.Stream)
+				{
+					result = new AssemblyPart().Load(stream);
+				}
 			}
 			catch
 			{

@@ -141,6 +141,16 @@ namespace FensaRex.TestComplete.AgAgent.Core
                     args = null;
                 }
             }
+
+            /// <summary>
+            /// Releases both wait handles. Call it only after the call has completed or after Stop,
+            /// since Start no longer touches them then.
+            /// </summary>
+            internal void Close()
+            {
+                startedFlag.Close();
+                completedFlag.Close();
+            }
         }
 
         private static void DoSyncInvoke(DelegateExecution execution)
@@ -191,6 +201,7 @@ namespace FensaRex.TestComplete.AgAgent.Core
             if (execution.WaitStarted(timeout))
             {
                 execution.WaitForCompletion();
+                execution.Close();
                 if (execution.Exception != null)
                 {
                     // Rethrowing here resets the stack trace of the call's exception.
@@ -201,6 +212,7 @@ namespace FensaRex.TestComplete.AgAgent.Core
             // Marks the pending work as abandoned. If the UI thread reaches it later, Start sees a
             // null delegate and skips it.
             execution.Stop();
+            execution.Close();
             return SyncInvokeResult.CreateTimeouted();
         }
 
