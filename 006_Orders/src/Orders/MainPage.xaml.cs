@@ -259,7 +259,7 @@ namespace Orders
                 newOrder.Expiration_Date = editwin.expdate.Text;
                 newOrder.Card_Nr = editwin.cardno.Text;
 
-                // With no card chosen, Card is left unset on the new order.
+                // With no card chosen, Card keeps its empty default on the new order.
                 if (editwin.radioButton_visa.IsChecked == true)
                 {
                     newOrder.Card = "VISA";
