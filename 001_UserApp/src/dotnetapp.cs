@@ -26,17 +26,14 @@ namespace UserApp
 				double retSalary;
 				double CurrentBase;
 				double BonusPercent;
-                double HourRate;
                 double OvertimePay;
 				// The cast keeps the division fractional: 3 years gives 1.6, not 1. With 10 years
 				// and Base 5000, CurrentBase is 15000.
 				BonusPercent = 1+ ((double)FullYearsInCompany / 5);
 				CurrentBase = BonusPercent * Base;
-                // Despite the name, this is the whole overtime pay. With CurrentBase 15000 and
-                // Overtime 8, it is 15000 * 1.5 * 8 / 202, about 891.09. It stays 0 until
-                // Initialize sets Overtime.
-                HourRate = CurrentBase * 1.5 * Overtime / 25.25 / 8;
-                OvertimePay = HourRate;
+                // With CurrentBase 15000 and Overtime 8, this is 15000 * 1.5 * 8 / 202, about
+                // 891.09. It stays 0 until Initialize sets Overtime.
+                OvertimePay = CurrentBase * 1.5 * Overtime / 25.25 / 8;
 				// Only half of CurrentBase is paid. With the defaults and 0 years, the result is
 				// 2500.
 				retSalary = (CurrentBase/2) + OvertimePay + Bonus - Penny;
@@ -47,13 +44,11 @@ namespace UserApp
 				 double retSalary;
 				 double CurrentBase;
 				 double BonusPercent;
-				 double HourRate;
 				 double OvertimePay;
 				 BonusPercent = 1+ ((double)FullYearsInCompany / 5);
 				 // Uses newBase for this call only; the stored Base is left unchanged.
 				 CurrentBase = BonusPercent * newBase;
-				 HourRate = CurrentBase * 1.5 * Overtime / 25.25 / 8;
-				 OvertimePay = HourRate;
+				 OvertimePay = CurrentBase * 1.5 * Overtime / 25.25 / 8;
 				 retSalary = (CurrentBase/2) + OvertimePay + Bonus - Penny;
 				 return retSalary;
 			}
