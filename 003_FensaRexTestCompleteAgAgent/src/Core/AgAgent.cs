@@ -191,12 +191,12 @@ namespace FensaRex.TestComplete.AgAgent.Core
             /// </summary>
             public ObjectWrapper CreateRecordingProvider(TypeWrapper type, ObjectWrapper control, string controlObjectMoniker, string controlHookObjectKey)
             {
-                Type controlType = ObjectWrapper.Unwrap(type) as Type;
+                Type providerType = ObjectWrapper.Unwrap(type) as Type;
                 object c = ObjectWrapper.Unwrap(control);
 
                 // If the type lacks that constructor, or is not a BaseRecordingProvider, a
                 // NullReferenceException follows instead of a null return.
-                BaseRecordingProvider provider = controlType.GetConstructor(new Type[0]).Invoke(new object[0]) as BaseRecordingProvider;
+                BaseRecordingProvider provider = providerType.GetConstructor(new Type[0]).Invoke(new object[0]) as BaseRecordingProvider;
                 if (!provider.InitializeRecordingProvider(c, controlObjectMoniker, controlHookObjectKey, this))
                 {
                     return null;

@@ -85,7 +85,7 @@ namespace FensaRex.TestComplete.AgAgent.Core
                 }
                 // Reference comparison, not Equals, so two equal but distinct objects get separate
                 // cookies.
-                if (target == (object)obj)
+                if (target == obj)
                 {
                     return liveObject.cookie.ToString();
                 }

@@ -211,7 +211,7 @@ namespace FensaRex.TestComplete.AgAgent.UI
                 if (!string.IsNullOrEmpty(name))
                 {
                     if (allowSiblingsWithSameName)
-                        return 1;
+                        return cAgNUIObject_NamingPatternByName;
                 }
                 else
                     canUseName = false;
@@ -225,20 +225,20 @@ namespace FensaRex.TestComplete.AgAgent.UI
                 text = string.Empty;
             // Visitor state is passed as an object array indexed by the cgnp constants, and the
             // visitor writes the counters back into it.
-            object[] data = new object[(int)cgnpSize];
-            data[(int)cgnpCanUseName] = canUseName;
-            data[(int)cgnpAllowSiblingsWithSameName] = allowSiblingsWithSameName;
-            data[(int)cgnpName] = name;
-            data[(int)cgnpType] = type;
-            data[(int)cgnpText] = text;
-            data[(int)cgnpSameName] = 0;
-            data[(int)cgnpSameClassAndText] = 0;
+            object[] data = new object[cgnpSize];
+            data[cgnpCanUseName] = canUseName;
+            data[cgnpAllowSiblingsWithSameName] = allowSiblingsWithSameName;
+            data[cgnpName] = name;
+            data[cgnpType] = type;
+            data[cgnpText] = text;
+            data[cgnpSameName] = 0;
+            data[cgnpSameClassAndText] = 0;
             DependencyObject parent = NUIObject_GetParent(self, options);
             // The count includes self, so a value above 1 means at least one other sibling
             // matches.
             NUIObject_EnumerateChildren(nuiObject_GetNamingPatternVisitor, data, parent, false, options);
-            int sameName = (int)data[(int)cgnpSameName];
-            int sameClassAndText = (int)data[(int)cgnpSameClassAndText];
+            int sameName = (int)data[cgnpSameName];
+            int sameClassAndText = (int)data[cgnpSameClassAndText];
             if (canUseName)
             {
                 if (sameName > 1)
@@ -273,13 +273,13 @@ namespace FensaRex.TestComplete.AgAgent.UI
                 default:
                 case Suitability.Suitable:
                     object[] dt = (object[])data;
-                        bool canUseName = (bool)dt[(int)cgnpCanUseName];
-                        bool allowSiblingsWithSameName = (bool)dt[(int)cgnpAllowSiblingsWithSameName];
-                        string self_name = (string)dt[(int)cgnpName];
-                        string self_type = (string)dt[(int)cgnpType];
-                        string self_text = (string)dt[(int)cgnpText];
-                        int sameName = (int)dt[(int)cgnpSameName];
-                        int sameClassAndText = (int)dt[(int)cgnpSameClassAndText];
+                        bool canUseName = (bool)dt[cgnpCanUseName];
+                        bool allowSiblingsWithSameName = (bool)dt[cgnpAllowSiblingsWithSameName];
+                        string self_name = (string)dt[cgnpName];
+                        string self_type = (string)dt[cgnpType];
+                        string self_text = (string)dt[cgnpText];
+                        int sameName = (int)dt[cgnpSameName];
+                        int sameClassAndText = (int)dt[cgnpSameClassAndText];
                     if (canUseName)
                     {
                         string name = NUIObject_GetName(current);
@@ -296,8 +296,8 @@ namespace FensaRex.TestComplete.AgAgent.UI
                         text = string.Empty;
                     if (type == self_type && text == self_text)
                         sameClassAndText++;
-                    dt[(int)cgnpSameName] = sameName;
-                    dt[(int)cgnpSameClassAndText] = sameClassAndText;
+                    dt[cgnpSameName] = sameName;
+                    dt[cgnpSameClassAndText] = sameClassAndText;
                     if (canUseName)
                     {
                         // With duplicate name and duplicate class and text, the answer is already

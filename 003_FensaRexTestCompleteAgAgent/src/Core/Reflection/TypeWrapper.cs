@@ -117,7 +117,7 @@ namespace FensaRex.TestComplete.AgAgent.Core.Reflection
 
         public string GetName()
         {
-            return ((Unwrap() as Type) as MemberInfo).Name;
+            return (Unwrap() as Type).Name;
         }
 
         public string GetFullName()
