@@ -46,7 +46,6 @@ namespace Orders
             // SelectionChanged during InitializeComponent.
             if (quant != null)
             {
-                double quantity = quant.Value;
                 // SelectedIndex indexes Products directly, so it must be 0 to 2.
                 discount.Text = DiscountEvaluator((int)quant.Value, ProductDescription.Products[ProductComboBox.SelectedIndex].Discount);
                 price.Text = ProductDescription.Products[ProductComboBox.SelectedIndex].Price.ToString();

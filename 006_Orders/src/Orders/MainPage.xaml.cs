@@ -160,7 +160,6 @@ namespace Orders
         /// </summary>
         private void NewButton_Click(object sender, RoutedEventArgs e)
         {
-            OrdersClass asd = (OrdersClass)OrdersDataGrid.SelectedItem;
             editwin = new EditOrder();
             editwin.Closed += new EventHandler(OnNewEditOrdersClosed);
             editwin.Show();
